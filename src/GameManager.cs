@@ -163,11 +163,13 @@ public class GameManager : MonoBehaviour
     [ContextMenu("Gather Ingredient Data")]
     public void GatherIngredientData()
     {
+        ingredientDataList = new List<IngredientData>(Resources.LoadAll<IngredientData>(""));
     }
 
     [ContextMenu("Gather Ingredient Transformation Data")]
     public void GatherIngredientTransformationData()
     {
+        ingredientTransformationList = new List<IngredientTransformation>(Resources.LoadAll<IngredientTransformation>(""));
     }
     void OnDrawGizmos()
     {
