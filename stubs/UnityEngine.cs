@@ -243,7 +243,7 @@ namespace UnityEngine
             building = true;
             scenes[index]();
             building = false;
-            foreach (var g in objects.ToArray()) Wake(g);
+            foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) Wake(g);
         }
 
         internal static void Wake(GameObject g)
