@@ -13,11 +13,10 @@ public class CountdownTimer : MonoBehaviour
         // Every level starts from the full totalTime, whatever value timeLeft had in the
         // Inspector.
         timeLeft = totalTime;
-        UpdateTimerText();
-
-        // Text is updated above before this lookup, so timerText must already be assigned in the
-        // Inspector or Start will fail.
+        // Looked up before the first text update, so timerText need not be assigned in the
+        // Inspector.
         timerText = GetComponent<TMP_Text>();
+        UpdateTimerText();
         
         StartTimer();
     }
@@ -30,9 +29,8 @@ public class CountdownTimer : MonoBehaviour
             UpdateTimerText();
         }
 
-        // Checked even while the timer is stopped, so once timeLeft reaches zero, TimeUp fires
-        // again on every later frame.
-        if(timeLeft <= 0)
+        // Checked only while running, and TimeUp stops the timer, so it fires once.
+        if(isRunning && timeLeft <= 0)
         {
             TimeUp();
         }
@@ -85,6 +83,9 @@ public class CountdownTimer : MonoBehaviour
             Debug.LogWarning("Timer Text is not set!");
         }
         timeLeft = totalTime;
-        UpdateTimerText();
+        if (timerText != null)
+        {
+            UpdateTimerText();
+        }
     }
 }

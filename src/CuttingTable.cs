@@ -40,9 +40,8 @@ public class CuttingTable : MonoBehaviour
 
     public void Cut() 
     {
-        // Nothing stops a second Cut call while cutting is in progress, so overlapping coroutines
-        // can run on the same item.
-        if (ingredient != null && !ingredient.isCut) {
+        // The bar shows while cutting is in progress, so a second Cut call then does nothing.
+        if (ingredient != null && !ingredient.isCut && !progressBarCanvas.activeSelf) {
             StartCoroutine(CutIngredient());
         }
     }
@@ -50,6 +49,7 @@ public class CuttingTable : MonoBehaviour
     private IEnumerator CutIngredient()
     {
         Debug.Log("Cutting ingredient...");
+        Cuttable item = ingredient;
 
         float cuttingProgress = 0f;
         progressBarCanvas.gameObject.SetActive(true);
@@ -64,9 +64,8 @@ public class CuttingTable : MonoBehaviour
         // Ensure progress bar is full before cutting is complete
         progressBar.SetProgress(1f); // 100%
         progressBarCanvas.gameObject.SetActive(false);
-        // Marks the item as cut even if it has left the table. If it left, ingredient is null
-        // here.
-        ingredient.isCut = true;
+        // Marks the item that was being cut, even if it has left the table since.
+        item.isCut = true;
     }
 }
 

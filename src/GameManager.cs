@@ -49,8 +49,11 @@ public class GameManager : MonoBehaviour
 
     void OnValidate()
     {
-        // Runs in the editor and fails if objectNameText has not been assigned.
-        objectNameText.text = objectName;
+        // Runs in the editor, and skips the label while objectNameText is unassigned.
+        if(objectNameText != null)
+        {
+            objectNameText.text = objectName;
+        }
     }
 
     // Update is called once per frame

@@ -10,8 +10,8 @@ public class IngredientTransformation : ScriptableObject
     public List<IngredientData> results;   // Resulting ingredients
 
     /// <summary>
-    /// Matches on count, method and the set of distinct ingredients, so order never matters. For
-    /// example, [A, A, B] against [A, B, B] passes both the count check and the set check.
+    /// Matches on count, method and how many of each ingredient, so order never matters. For
+    /// example, [A, A, B] against [A, B, B] fails.
     /// </summary>
     public bool CanTransform(List<IngredientData> currentIngredients, CookingMethod currentMethod)
     {
@@ -27,10 +27,14 @@ public class IngredientTransformation : ScriptableObject
 
         // Check if the ingredients match
         HashSet<IngredientData> currentIngredientsSet = new HashSet<IngredientData>(currentIngredients);
-        // SetEquals ignores duplicates, so the earlier count check is the only thing that compares
-        // how many items there are.
+        // SetEquals ignores duplicates, so how many of each there are is compared below.
         if (!currentIngredientsSet.SetEquals(ingredients)) {
             return false;
+        }
+        foreach (IngredientData ingredient in currentIngredientsSet) {
+            if (currentIngredients.FindAll(i => i == ingredient).Count != ingredients.FindAll(i => i == ingredient).Count) {
+                return false;
+            }
         }
 
         return true;

@@ -36,7 +36,7 @@ public class GameTests
     }
 
     [Fact]
-    public void RecipesMatchOnCountMethodAndDistinctIngredientsFirstInListOrder()
+    public void RecipesMatchOnMethodAndHowManyOfEachIngredientFirstInListOrder()
     {
         Kitchen.Start();
         IngredientData tomato = Kitchen.tomato, onion = Kitchen.onion;
@@ -45,6 +45,9 @@ public class GameTests
         Assert.False(recipe.CanTransform(new List<IngredientData> { tomato }, CookingMethod.Boil));
         Assert.False(recipe.CanTransform(new List<IngredientData> { tomato, onion }, CookingMethod.Fry));
         Assert.False(recipe.CanTransform(new List<IngredientData> { tomato, tomato }, CookingMethod.Boil));
+        var twice = ScriptableObject.CreateInstance<IngredientTransformation>();
+        twice.ingredients = new List<IngredientData> { tomato, onion, onion };
+        Assert.False(twice.CanTransform(new List<IngredientData> { tomato, tomato, onion }, CookingMethod.Boil));
 
         var manager = GameManager.instance;
         var later = ScriptableObject.CreateInstance<IngredientTransformation>();
@@ -109,6 +112,13 @@ public class GameTests
         Assert.Null(table.ingredient);
         table.Cut();
         Assert.False(table.progressBarCanvas.activeSelf);
+
+        table.cuttingTime = 0.1f;
+        trigger.SendMessage("OnTriggerEnter2D", second.GetComponent<Collider2D>());
+        table.Cut();
+        trigger.SendMessage("OnTriggerExit2D", second.GetComponent<Collider2D>());
+        Run(0.2f);
+        Assert.True(second.isCut);
     }
 
     [Fact]
@@ -225,6 +235,12 @@ public class GameTests
         Run(frame);
         Assert.True(timer == null);
         Assert.Equal("00:03", Find<TMP_Text>("Timer").text);
+
+        var unset = new GameObject("Unset");
+        var text = unset.AddComponent<TMP_Text>();
+        unset.AddComponent<CountdownTimer>();
+        Run(frame);
+        Assert.Equal("01:59", text.text);
     }
 
     [Fact]
