@@ -78,12 +78,12 @@ public class CountdownTimer : MonoBehaviour
 
     void OnValidate()
     {
+        timeLeft = totalTime;
         if (timerText == null)
         {
             Debug.LogWarning("Timer Text is not set!");
         }
-        timeLeft = totalTime;
-        if (timerText != null)
+        else
         {
             UpdateTimerText();
         }
