@@ -35,8 +35,7 @@ public class Grabbable : MonoBehaviour
     {
         if (isGrabbed && player != null)
         {      
-            bool isLeft = playerMovement.IsFacingLeft();
-            PositionToPlayer(isLeft);
+            PositionToPlayer(playerMovement.IsFacingLeft());
         }
     }
 
@@ -55,8 +54,7 @@ public class Grabbable : MonoBehaviour
         playerMovement = player.GetComponent<PlayerMovement>();
         
         isGrabbed = true;
-        bool isLeft = playerMovement.IsFacingLeft();
-        PositionToPlayer(isLeft);
+        PositionToPlayer(playerMovement.IsFacingLeft());
     }
 
     public void Release()
