@@ -119,8 +119,6 @@ public class GameManager : MonoBehaviour
                 objectName = name;
                 objectNameText.text = objectName;
             }
-            else {
-            }
         }
     }
 
@@ -145,7 +143,7 @@ public class GameManager : MonoBehaviour
     public IngredientTransformation CheckTransformation(List<IngredientData> currentIngredients, CookingMethod currentMethod)
     {   
         foreach(IngredientTransformation transformation in ingredientTransformationList) {
-            if(transformation.CanTransform(currentIngredients, currentMethod) == true) {
+            if(transformation.CanTransform(currentIngredients, currentMethod)) {
                 return transformation;
             }
         }
